@@ -100,8 +100,8 @@ namespace RisoluzioneDPI
         {
             DistanzaInch = DistanzaCm / 2.54;
             // Size of one resolvable detail at this distance, inverted to get dots per inch.
-            // Example: 100 cm and 40 arc seconds give about 39.37 in, a 0.000763 in dot, so
-            // roughly 1310 DPI.
+            // Example: 100 cm and 40 arc seconds give about 39.37 in, a 0.00763 in dot, so
+            // roughly 131 DPI.
             DPI = 1 / (2 * DistanzaInch * Math.Tan(Acuita / 2));
             tbDPI.Text = DPI.ToString("F");
         }
