@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -52,9 +53,9 @@ namespace RisoluzioneDPI
         {
             if (tbDistanza.Text != String.Empty)
             {
-                // A typed dot is turned into a comma because TryParse uses the current culture,
-                // which is expected to use the comma; setting Text re-raises TextChanged and the
-                // caret goes after the comma.
+                // A typed dot is turned into a comma, which TryParse reads as the decimal separator
+                // of the Italian culture whatever the system culture; setting Text re-raises
+                // TextChanged and the caret goes after the comma.
                 if (tbDistanza.Text.Contains('.'))
                 {
                     tbDistanza.Text = tbDistanza.Text.Replace(".", ",");
@@ -62,7 +63,7 @@ namespace RisoluzioneDPI
                     tbDistanza.SelectionLength = 0;
                     tbDistanza.Focus();
                 }
-                return Double.TryParse(tbDistanza.Text, out DistanzaCm);
+                return Double.TryParse(tbDistanza.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.GetCultureInfo("it-IT"), out DistanzaCm);
             }
             else return false;
         }
@@ -127,7 +128,7 @@ namespace RisoluzioneDPI
                     tbLatoOri.SelectionLength = 0;
                     tbLatoOri.Focus();
                 }
-                return Double.TryParse(tbLatoOri.Text, out LatoOri);
+                return Double.TryParse(tbLatoOri.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.GetCultureInfo("it-IT"), out LatoOri);
             }
             else return false;
         }
@@ -143,7 +144,7 @@ namespace RisoluzioneDPI
                     tbLatoVer.SelectionLength = 0;
                     tbLatoVer.Focus();
                 }
-                return Double.TryParse(tbLatoVer.Text, out LatoVer);
+                return Double.TryParse(tbLatoVer.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.GetCultureInfo("it-IT"), out LatoVer);
             }
             else return false;
         }
@@ -159,7 +160,7 @@ namespace RisoluzioneDPI
                     tbAbbondanza.SelectionLength = 0;
                     tbAbbondanza.Focus();
                 }
-                return Double.TryParse(tbAbbondanza.Text, out Abbondanza);
+                return Double.TryParse(tbAbbondanza.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.GetCultureInfo("it-IT"), out Abbondanza);
             }
             else return false;
         }
