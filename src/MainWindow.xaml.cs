@@ -176,14 +176,14 @@ namespace RisoluzioneDPI
                 case 0: Bayer = 1; break;
                 case 1: Bayer = 2; break;
             }
-            double tmp = 0;
+            double LatoMaggiore;
             // The longer side plus bleed on both edges sets the viewing distance.
-            if (LatoOri >= LatoVer) tmp = LatoOri + 2 * Abbondanza; else tmp = LatoVer + 2 * Abbondanza;
+            if (LatoOri >= LatoVer) LatoMaggiore = LatoOri + 2 * Abbondanza; else LatoMaggiore = LatoVer + 2 * Abbondanza;
             double AngoloVisuale = 60;
             double AngoloVisuale_Rad = AngoloVisuale * Math.PI / 180;
             // Distance at which the longer side spans a fixed 60 degree field of view, scaled by
             // cos 30°. Example: 30 cm plus 2 × 0.5 cm bleed gives 31 × 0.866, about 26.85 cm.
-            DistanzaConsigliata = tmp * Math.Cos((AngoloVisuale_Rad / 2));
+            DistanzaConsigliata = LatoMaggiore * Math.Cos((AngoloVisuale_Rad / 2));
             tbDistanzaConsigliata.Text = DistanzaConsigliata.ToString("F");
             // DPI stays zero until a distance has been entered, so the pixel outputs are skipped
             // until then.
