@@ -183,7 +183,7 @@ namespace RisoluzioneDPI
             double AngoloVisuale_Rad = AngoloVisuale * Math.PI / 180;
             // Distance at which the longer side spans a fixed 60 degree field of view, scaled by
             // cos 30°. Example: 30 cm plus 2 × 0.5 cm bleed gives 31 × 0.866, about 26.85 cm.
-            DistanzaConsigliata = LatoMaggiore * Math.Cos((AngoloVisuale_Rad / 2));
+            DistanzaConsigliata = LatoMaggiore * Math.Cos(AngoloVisuale_Rad / 2);
             tbDistanzaConsigliata.Text = DistanzaConsigliata.ToString("F");
             // DPI stays zero until a distance has been entered, so the pixel outputs are skipped
             // until then.
