@@ -27,6 +27,10 @@ namespace RisoluzioneDPI
         private double PixelVer;
         private double Bayer;
         private double Acuita;
+        /// <summary>
+        /// Typed numbers are read with the Italian decimal comma whatever the system culture.
+        /// </summary>
+        private static readonly CultureInfo CulturaInput = CultureInfo.GetCultureInfo("it-IT");
 
         public MainWindow()
         {
@@ -63,7 +67,7 @@ namespace RisoluzioneDPI
                     tbDistanza.SelectionLength = 0;
                     tbDistanza.Focus();
                 }
-                return Double.TryParse(tbDistanza.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.GetCultureInfo("it-IT"), out DistanzaCm);
+                return Double.TryParse(tbDistanza.Text, NumberStyles.Float | NumberStyles.AllowThousands, CulturaInput, out DistanzaCm);
             }
             else return false;
         }
@@ -128,7 +132,7 @@ namespace RisoluzioneDPI
                     tbLatoOri.SelectionLength = 0;
                     tbLatoOri.Focus();
                 }
-                return Double.TryParse(tbLatoOri.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.GetCultureInfo("it-IT"), out LatoOri);
+                return Double.TryParse(tbLatoOri.Text, NumberStyles.Float | NumberStyles.AllowThousands, CulturaInput, out LatoOri);
             }
             else return false;
         }
@@ -144,7 +148,7 @@ namespace RisoluzioneDPI
                     tbLatoVer.SelectionLength = 0;
                     tbLatoVer.Focus();
                 }
-                return Double.TryParse(tbLatoVer.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.GetCultureInfo("it-IT"), out LatoVer);
+                return Double.TryParse(tbLatoVer.Text, NumberStyles.Float | NumberStyles.AllowThousands, CulturaInput, out LatoVer);
             }
             else return false;
         }
@@ -160,7 +164,7 @@ namespace RisoluzioneDPI
                     tbAbbondanza.SelectionLength = 0;
                     tbAbbondanza.Focus();
                 }
-                return Double.TryParse(tbAbbondanza.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.GetCultureInfo("it-IT"), out Abbondanza);
+                return Double.TryParse(tbAbbondanza.Text, NumberStyles.Float | NumberStyles.AllowThousands, CulturaInput, out Abbondanza);
             }
             else return false;
         }
